@@ -2,7 +2,6 @@ using FireFormInterfaces;
 using FireFormInterfaces.Forms2026;
 using System;
 using System.Text.Json.Serialization;
-using static FireFormConstants.Constants;
 using static FireFormValidations.ValidatorExtensions;
 
 

@@ -1,4 +1,3 @@
-using FireFormCode;
 using FireFormInterfaces;
 using FireFormInterfaces.Forms2026;
 using FireFormPDF;

@@ -65,7 +65,7 @@ namespace FireFormPDF.Forms2026 {
             // next employees in turn.
             List<List<FieldData>> filledForms = FillFormsData(dataList,
                 FORMS_PER_PAGE,
-                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipient,
+                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
 
             Assembly loadedAssembly = Assembly.GetExecutingAssembly();
@@ -115,7 +115,7 @@ namespace FireFormPDF.Forms2026 {
 
             List<List<FieldData>> filledForms = FillFormsData(dataList,
                 FORMS_PER_PAGE,
-                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipient,
+                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
 
             Assembly loadedAssembly = Assembly.GetExecutingAssembly();
@@ -242,7 +242,7 @@ namespace FireFormPDF.Forms2026 {
 
             List<List<FieldData>> filledForms = FillFormsData(dataList,
                 FORMS_PER_PAGE,
-                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipient,
+                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
 
             Assembly loadedAssembly = Assembly.GetExecutingAssembly();
@@ -282,7 +282,7 @@ namespace FireFormPDF.Forms2026 {
 
             List<List<FieldData>> filledForms = FillFormsData(dataList,
                 FORMS_PER_PAGE,
-                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipient,
+                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
 
             Assembly loadedAssembly = Assembly.GetExecutingAssembly();
@@ -385,7 +385,7 @@ namespace FireFormPDF.Forms2026 {
 
             List<List<FieldData>> filledForms = FillFormsData(dataList,
                 FORMS_PER_PAGE,
-                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipient,
+                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
 
             Assembly loadedAssembly = Assembly.GetExecutingAssembly();
@@ -425,7 +425,7 @@ namespace FireFormPDF.Forms2026 {
 
             List<List<FieldData>> filledForms = FillFormsData(dataList,
                 FORMS_PER_PAGE,
-                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipient,
+                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
 
             Assembly loadedAssembly = Assembly.GetExecutingAssembly();
@@ -529,7 +529,7 @@ namespace FireFormPDF.Forms2026 {
 
             List<List<FieldData>> filledForms = FillFormsData(dataList,
                 FORMS_PER_PAGE,
-                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipient,
+                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
 
             Assembly loadedAssembly = Assembly.GetExecutingAssembly();
@@ -569,7 +569,7 @@ namespace FireFormPDF.Forms2026 {
 
             List<List<FieldData>> filledForms = FillFormsData(dataList,
                 FORMS_PER_PAGE,
-                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipient,
+                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
 
             Assembly loadedAssembly = Assembly.GetExecutingAssembly();

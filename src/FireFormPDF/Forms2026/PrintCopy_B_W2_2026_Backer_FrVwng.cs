@@ -54,11 +54,11 @@ namespace FireFormPDF.Forms2026
             }
 
 
-            var template = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientActValuePerPage,
+            var template = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
             var assembly = System.Reflection.Assembly.GetExecutingAssembly();
             var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
-            var docGen = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.PrintValue);
+            var docGen = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
            
             foreach (var row in template)
             {
@@ -97,11 +97,11 @@ namespace FireFormPDF.Forms2026
             }
 
 
-            var template = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientActValuePerPage,
+            var template = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
             var assembly = System.Reflection.Assembly.GetExecutingAssembly();
             var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
-            var docGen = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.PrintValue);
+            var docGen = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
             foreach (var row in template)
             {
                 docGen.ApplyDataToPage(row);

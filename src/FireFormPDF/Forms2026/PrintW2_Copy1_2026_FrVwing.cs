@@ -17,7 +17,7 @@ namespace FireFormPDF.Forms2026
     /// Features include:
     /// - Extracts IW_2 objects
     /// - Fills PDF fields using FillFormsData, one form per page
-    /// - Supports pre-printed form alignment, draft output and vertical printing
+    /// - Supports pre-printed form alignment, draft output and white-paper printing
     /// - File: W2_Copy1-2026-FrVwing.pdf
     /// </summary>
     [FormType("W-2")]
@@ -71,16 +71,16 @@ namespace FireFormPDF.Forms2026
                 data.Add(converted);
             }
 
-            // SingleForm repeats each employee across the page; any other kind packs consecutive
+            // SameRecipientPerPage repeats each employee across the page; any other kind packs consecutive
             // employees into slots.
             List<List<FieldData>> readyForPrint = FillFormsData(data, FORMS_PER_PAGE, 
-                parameters.FormKind == PrintParameters.FormKindEnum.SingleForm, parameters.DefaultData);
+                parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage, parameters.DefaultData);
 
             Assembly assembly = Assembly.GetExecutingAssembly();
 
             Stream resourceStream = assembly.GetManifestResourceStream(RESOURCE_NAME);
 
-            Generate generate = new Generate(resourceStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Vertical);
+            Generate generate = new Generate(resourceStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
             foreach (var form in readyForPrint)
             {
@@ -121,13 +121,13 @@ namespace FireFormPDF.Forms2026
                 data.Add(converted);
             }
 
-            List<List<FieldData>> readyForPrint = FillFormsData(data, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SingleForm, parameters.DefaultData);
+            List<List<FieldData>> readyForPrint = FillFormsData(data, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage, parameters.DefaultData);
 
             Assembly assembly = Assembly.GetExecutingAssembly();
 
             Stream resourceStream = assembly.GetManifestResourceStream(RESOURCE_NAME);
 
-            Generate generate = new Generate(resourceStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Vertical);
+            Generate generate = new Generate(resourceStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
             foreach (var form in readyForPrint)
             {

@@ -72,7 +72,7 @@ public class Print_5201_W2A_2026_Output : IPrint, IPhysicalPrint
         var res = Assembly.GetExecutingAssembly();
         var stream = res.GetManifestResourceStream(RESOURCE_NAME);
 
-        var instance = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.SINGLE_PDF);
+        var instance = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
         foreach (var page in formdata)
         {
@@ -112,7 +112,7 @@ public class Print_5201_W2A_2026_Output : IPrint, IPhysicalPrint
         var res = Assembly.GetExecutingAssembly();
         var stream = res.GetManifestResourceStream(RESOURCE_NAME);
 
-        var instance = new Generate(stream, parameters.IsDraft , parameters.PrintType == PrintParameters.PrintTypeEnum.SINGLE_PDF);
+        var instance = new Generate(stream, parameters.IsDraft , parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
         foreach(var page in formdata)
         {

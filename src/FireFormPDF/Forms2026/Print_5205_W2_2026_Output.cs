@@ -17,7 +17,7 @@ namespace FireFormPDF.Forms2026
     /// Features include:
     /// - Extracts IW_2 objects
     /// - Fills PDF fields using FillFormsData, four forms per page
-    /// - Supports pre-printed form alignment, draft output and vertical printing
+    /// - Supports pre-printed form alignment, draft output and white-paper printing
     /// - File: 5205-W2-2026-Output.pdf
     /// </summary>
     [FormType("W-2")]
@@ -73,15 +73,15 @@ namespace FireFormPDF.Forms2026
                 data.Add(converted);
             }
 
-            // SingleForm repeats each employee in all four slots; any other kind packs four
+            // SameRecipientPerPage repeats each employee in all four slots; any other kind packs four
             // consecutive employees per page.
-            List<List<FieldData>> readyForPrint = FillFormsData(data, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SingleForm, parameters.DefaultData);
+            List<List<FieldData>> readyForPrint = FillFormsData(data, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage, parameters.DefaultData);
 
             Assembly assembly = Assembly.GetExecutingAssembly();
 
             Stream resourceStream = assembly.GetManifestResourceStream(RESOURCE_NAME);
 
-            Generate generate = new Generate(resourceStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Vertical);
+            Generate generate = new Generate(resourceStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
             foreach (var form in readyForPrint)
             {
@@ -122,13 +122,13 @@ namespace FireFormPDF.Forms2026
                 data.Add(converted);
             }
 
-            List<List<FieldData>> readyForPrint = FillFormsData(data, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SingleForm, parameters.DefaultData);
+            List<List<FieldData>> readyForPrint = FillFormsData(data, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage, parameters.DefaultData);
 
             Assembly assembly = Assembly.GetExecutingAssembly();
 
             Stream resourceStream = assembly.GetManifestResourceStream(RESOURCE_NAME);
 
-            Generate generate = new Generate(resourceStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Vertical);
+            Generate generate = new Generate(resourceStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
             foreach (var form in readyForPrint)
             {

@@ -72,7 +72,7 @@ public class Print_5210_W2_2026_Backer : IPrint, IPhysicalPrint
         var res = Assembly.GetExecutingAssembly();
         var stream = res.GetManifestResourceStream(RESOURCE_NAME);
 
-        var instance = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.SINGLE_PDF);
+        var instance = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
         foreach (var page in formdata)
         {
@@ -114,7 +114,7 @@ public class Print_5210_W2_2026_Backer : IPrint, IPhysicalPrint
         var res = Assembly.GetExecutingAssembly();
         var stream = res.GetManifestResourceStream(RESOURCE_NAME);
 
-        var instance = new Generate(stream, parameters.IsDraft , parameters.PrintType == PrintParameters.PrintTypeEnum.SINGLE_PDF);
+        var instance = new Generate(stream, parameters.IsDraft , parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
         foreach(var page in formdata)
         {
