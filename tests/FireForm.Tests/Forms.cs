@@ -51,3 +51,17 @@ namespace FireForm.Tests
         }
     }
 }
+
+namespace FireForm.Tests
+{
+    public static class Repository
+    {
+        /// <summary>The full path of a file of the repository, found above the test's own folder.</summary>
+        public static string File(string relativePath)
+        {
+            var folder = new System.IO.DirectoryInfo(System.AppContext.BaseDirectory);
+            while (!System.IO.File.Exists(System.IO.Path.Combine(folder.FullName, relativePath))) { folder = folder.Parent; }
+            return System.IO.Path.Combine(folder.FullName, relativePath);
+        }
+    }
+}
