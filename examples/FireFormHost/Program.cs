@@ -31,12 +31,12 @@ namespace FireFormHost
                 {
                     case "validate" when args.Length == 2: return Validate(ReadForms(args[1]));
                     case "pdf" when args.Length >= 4: return Pdf(ReadForms(args[1]), args[2], args[3], args.Skip(4).ToArray());
-                    case "print" when args.Length is 3 or 5 or 7: return Print(ReadForms(args[1]), args[2], args.Skip(3).Select(ParseFloat).ToArray());
+                    case "print" when args.Length >= 3: return Print(ReadForms(args[1]), args[2], args.Skip(3).ToArray());
                     case "db" when args.Length == 4: return Database(args[1], ReadForms(args[2]), args[3]);
                 }
                 Console.Error.WriteLine("usage: FireFormHost validate <forms.json>");
                 Console.Error.WriteLine("       FireFormHost pdf <forms.json> <print file name> <out.pdf> [same-recipient] [draft] [pre-printed]");
-                Console.Error.WriteLine("       FireFormHost print <forms.json> <print file name> [x y [width height]]");
+                Console.Error.WriteLine("       FireFormHost print <forms.json> <print file name> [x y [width height]] [same-recipient] [draft] [pre-printed]");
                 Console.Error.WriteLine("       FireFormHost db <insert|update|select|delete> <forms.json> <connection string>");
                 return 2;
             }
@@ -80,16 +80,21 @@ namespace FireFormHost
             return (T)Activator.CreateInstance(type);
         }
 
-        private static int Pdf(List<object> forms, string printName, string outPath, string[] options)
+        private static PrintParameters ParseOptions(string[] options)
         {
             var unknown = options.Except(new[] { "same-recipient", "draft", "pre-printed" }).ToList();
             if (unknown.Count > 0) { throw new ArgumentException($"unknown option {unknown[0]}"); }
-            var parameters = new PrintParameters
+            return new PrintParameters
             {
                 FormKind = options.Contains("same-recipient") ? PrintParameters.FormKindEnum.SameRecipientPerPage : PrintParameters.FormKindEnum.Sequential,
                 IsDraft = options.Contains("draft"),
                 PrintType = options.Contains("pre-printed") ? PrintParameters.PrintTypeEnum.PrePrinted : PrintParameters.PrintTypeEnum.White,
             };
+        }
+
+        private static int Pdf(List<object> forms, string printName, string outPath, string[] options)
+        {
+            var parameters = ParseOptions(options);
             using (var pdf = FindPrintClass<IPrint>(printName).PrintToPDF(forms, parameters))
             using (var file = File.Create(outPath))
             {
@@ -99,11 +104,12 @@ namespace FireFormHost
             return 0;
         }
 
-        private static float ParseFloat(string value) => float.Parse(value, CultureInfo.InvariantCulture);
-
-        private static int Print(List<object> forms, string printName, float[] offsets)
+        private static int Print(List<object> forms, string printName, string[] arguments)
         {
-            var parameters = new PrintParameters();
+            var offsets = arguments.TakeWhile(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+                .Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+            if (offsets.Length is not (0 or 2 or 4)) { throw new ArgumentException("the offsets are x y [width height]"); }
+            var parameters = ParseOptions(arguments.Skip(offsets.Length).ToArray());
             if (offsets.Length >= 2) { parameters.PrePrintedOffset = new PointF(offsets[0], offsets[1]); }
             if (offsets.Length == 4) { parameters.PrePrintedSizeOffset = new SizeF(offsets[2], offsets[3]); }
             FindPrintClass<IPhysicalPrint>(printName).Print(forms, parameters);

@@ -44,11 +44,30 @@ namespace FireForm.Tests
                 // Scaled by 618.12 / 612 and 784.08 / 792 with the top left corner kept (792 - 0.99 * 792),
                 // then moved 10 right and 20 down.
                 Assert.Equal(new[] { 1.01, 0.99, 10, -12.08 }, numbers.Select(n => Math.Round(n, 2)));
-                string all = string.Concat(Enumerable.Range(1, reader.XrefSize - 1).Select(reader.GetPdfObject).OfType<PrStream>()
-                    .Select(s => Encoding.Latin1.GetString(PdfReader.GetStreamBytes(s))));
+                string all = AllStreams(reader);
                 names.AddRange(new[] { "Public", "Tremblay" }.Where(n => all.Contains($"({n})")));
             }
             Assert.Equal(new[] { "Public", "Tremblay" }, names.OrderBy(n => n));
+        }
+
+        private static string AllStreams(PdfReader reader) =>
+            string.Concat(Enumerable.Range(1, reader.XrefSize - 1).Select(reader.GetPdfObject).OfType<PrStream>()
+                .Select(s => Encoding.Latin1.GetString(PdfReader.GetStreamBytes(s))));
+
+        [Fact]
+        public void TheHostPrintsOnPrePrintedStockWithThePdfOptions()
+        {
+            string forms = Repository.File("examples/FireFormHost/w2.json");
+
+            Assert.Equal(0, FireFormHost.Program.Main(new[] { "print", forms, "5205-W2-2026-Output.pdf", "10", "20", "0", "0", "pre-printed", "draft" }));
+            Assert.Equal(1, FireFormHost.Program.Main(new[] { "print", forms, "5205-W2-2026-Output.pdf", "10", "20", "0", "0", "glossy" }));
+
+            var reader = new PdfReader(Assert.Single(Directory.GetFiles(_printed)));
+            Assert.Contains("1 0 0 1 10 -20 cm", Encoding.Latin1.GetString(reader.GetPageContent(1)));
+            string all = AllStreams(reader);
+            Assert.Contains("(DRAFT)", all);
+            Assert.Contains("(Tremblay)", all);
+            Assert.DoesNotContain("layout 5205-W2-2026-Output", all);
         }
 
         [Fact]
