@@ -104,10 +104,12 @@ namespace FireFormHost
             return 0;
         }
 
+        private static float ParseFloat(string value) => float.Parse(value, CultureInfo.InvariantCulture);
+
         private static int Print(List<object> forms, string printName, string[] arguments)
         {
-            var offsets = arguments.TakeWhile(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out _))
-                .Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+            int count = arguments.TakeWhile(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out _)).Count();
+            var offsets = arguments.Take(count).Select(ParseFloat).ToArray();
             if (offsets.Length is not (0 or 2 or 4)) { throw new ArgumentException("the offsets are x y [width height]"); }
             var parameters = ParseOptions(arguments.Skip(offsets.Length).ToArray());
             if (offsets.Length >= 2) { parameters.PrePrintedOffset = new PointF(offsets[0], offsets[1]); }
