@@ -68,6 +68,12 @@ namespace FireForm.Tests
             Assert.Contains("(DRAFT)", all);
             Assert.Contains("(Tremblay)", all);
             Assert.DoesNotContain("layout 5205-W2-2026-Output", all);
+
+            Directory.Delete(_printed, true);
+            Assert.Equal(0, FireFormHost.Program.Main(new[] { "print", forms, "5203-W2CCopy2-2026-Output.pdf", "0", "0", "0", "0", "pre-printed" }));
+            string printed = string.Concat(Directory.GetFiles(_printed).Select(file => AllStreams(new PdfReader(file))));
+            Assert.Contains("(Tremblay)", printed);
+            Assert.DoesNotContain("layout 5203-W2CCopy2-2026-Output", printed);
         }
 
         [Fact]
