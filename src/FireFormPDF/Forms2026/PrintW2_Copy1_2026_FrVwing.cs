@@ -41,8 +41,8 @@ namespace FireFormPDF.Forms2026
         /// </summary>
         public List<IW_2> ExtractOperableItems(List<object> objects)
         {
-            Type intT = typeof(IW_2);
-            var forms = objects.Where(q => intT.IsAssignableFrom(q.GetType()))
+            Type formType = typeof(IW_2);
+            var forms = objects.Where(q => formType.IsAssignableFrom(q.GetType()))
                 .Select(q => (IW_2)q).ToList();
 
             return forms;
@@ -65,8 +65,8 @@ namespace FireFormPDF.Forms2026
             {
                 // ToFieldData lives on the concrete W_2, so each item is cast down from the
                 // interface.
-                W_2 t = form as W_2;
-                List<FieldData> converted = t.ToFieldData();
+                W_2 w2 = form as W_2;
+                List<FieldData> converted = w2.ToFieldData();
 
                 data.Add(converted);
             }
@@ -115,8 +115,8 @@ namespace FireFormPDF.Forms2026
 
             foreach (var form in operableItems)
             {
-                W_2 t = form as W_2;
-                List<FieldData> converted = t.ToFieldData();
+                W_2 w2 = form as W_2;
+                List<FieldData> converted = w2.ToFieldData();
 
                 data.Add(converted);
             }
@@ -154,33 +154,33 @@ namespace FireFormPDF.Forms2026
             {
                 foreach (var formData in data)
                 {
-                    List<FieldData> d = new List<FieldData>();
+                    List<FieldData> pageData = new List<FieldData>();
 
                     // Repeats the same employee's fields once per slot; with one slot per page
                     // this runs once.
                     for (int i = 1; i <= numberOfFormsPerPage; i++)
                     {
                         // copy the data
-                        foreach (var fd in formData)
+                        foreach (var field in formData)
                         {
-                            FieldData n = fd.Clone();
+                            FieldData newField = field.Clone();
 
                             // modify the name
-                            if (n.Name.Contains("#"))
+                            if (newField.Name.Contains("#"))
                             {
-                                n.Name += i.ToString();
+                                newField.Name += i.ToString();
                             }
 
-                            d.Add(n);
+                            pageData.Add(newField);
                         }
 
                         if (defaultData.Count > 0)
                         {
-                            d.AddRange(defaultData);
+                            pageData.AddRange(defaultData);
                         }
                     }
 
-                    returnList.Add(d);
+                    returnList.Add(pageData);
                 }
             }
             else
@@ -191,37 +191,37 @@ namespace FireFormPDF.Forms2026
                 int formNo = 1;
                 // Fields for the page being filled; formNo is the next slot, from 1 to
                 // numberOfFormsPerPage.
-                List<FieldData> nd = new List<FieldData>();
+                List<FieldData> pageData = new List<FieldData>();
 
                 foreach (var formData in data)
                 {
-                    foreach (var fd in formData)
+                    foreach (var field in formData)
                     {
-                        FieldData n = fd.Clone();
+                        FieldData newField = field.Clone();
 
                         // modify the name
-                        if (n.Name.Contains("#"))
+                        if (newField.Name.Contains("#"))
                         {
-                            n.Name += formNo.ToString();
+                            newField.Name += formNo.ToString();
                         }
-                        nd.Add(n);
+                        pageData.Add(newField);
                     }
 
                     if (defaultData.Count > 0)
                     {
                         // Only defaults whose name ends in the current slot number are added, so
                         // each slot gets its own defaults.
-                        var dd = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
-                        nd.AddRange(dd);
+                        var slotDefaultData = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
+                        pageData.AddRange(slotDefaultData);
                     }
 
                     // The page is full, so it is emitted and the slot counter resets; the
                     // increment below makes the next slot 1.
                     if (formNo >= numberOfFormsPerPage)
                     {
-                        returnList.Add(nd);
+                        returnList.Add(pageData);
                         formNo = 0;
-                        nd = new List<FieldData>();
+                        pageData = new List<FieldData>();
                     }
 
                     formNo++;
@@ -229,9 +229,9 @@ namespace FireFormPDF.Forms2026
 
                 // Emits the last, partly filled page; with one slot per page the list is always
                 // empty here.
-                if (nd.Count > 0)
+                if (pageData.Count > 0)
                 {
-                    returnList.Add(nd);
+                    returnList.Add(pageData);
                 }
             }
 
