@@ -29,10 +29,10 @@ namespace FireFormPDF.Forms2026
         /// </summary>
         public List<IW_2> ExtractOperableItems(List<object> objects)
         {
-            var t = typeof(IW_2);
+            var formType = typeof(IW_2);
             var res = objects
-                .Where(q => t.IsAssignableFrom(q.GetType()))
-                .Select(q => ((IW_2)q))
+                .Where(q => formType.IsAssignableFrom(q.GetType()))
+                .Select(q => (IW_2)q)
                 .ToList();
             return res;
         }
@@ -48,21 +48,21 @@ namespace FireFormPDF.Forms2026
 
             foreach (var form in data)
             {
-                var t = (form as W_2);
-                var row = t.ToFieldData();
+                var w2 = form as W_2;
+                var row = w2.ToFieldData();
                 converted.Add(row);
             }
 
 
-            var template = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
+            var pages = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
             var assembly = System.Reflection.Assembly.GetExecutingAssembly();
             var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
             var docGen = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
            
-            foreach (var row in template)
+            foreach (var page in pages)
             {
-                docGen.ApplyDataToPage(row);
+                docGen.ApplyDataToPage(page);
             }
 
 
@@ -91,26 +91,26 @@ namespace FireFormPDF.Forms2026
 
             foreach (var form in data)
             {
-                var t = (form as W_2);
-                var row = t.ToFieldData();
+                var w2 = form as W_2;
+                var row = w2.ToFieldData();
                 converted.Add(row);
             }
 
 
-            var template = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
+            var pages = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
             var assembly = System.Reflection.Assembly.GetExecutingAssembly();
             var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
             var docGen = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
-            foreach (var row in template)
+            foreach (var page in pages)
             {
-                docGen.ApplyDataToPage(row);
+                docGen.ApplyDataToPage(page);
             }
             
 
-            var file = docGen.SaveToFiles();
+            var files = docGen.SaveToFiles();
             // Render prints the saved files using the stock position and size offsets.
-            var printGen = new Render(file, parameters.PrePrintedOffset, parameters.PrePrintedSizeOffset);
+            var printGen = new Render(files, parameters.PrePrintedOffset, parameters.PrePrintedSizeOffset);
             printGen.PrintPdf();
 
 
@@ -174,8 +174,8 @@ namespace FireFormPDF.Forms2026
                     {
                         // Defaults are matched to a slot by the trailing slot number in their
                         // name.
-                        var ds = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
-                        pagingList.AddRange(ds);
+                        var slotDefaultData = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
+                        pagingList.AddRange(slotDefaultData);
                     }
 
                     if (formNo >= numberOfFormsPerPage)

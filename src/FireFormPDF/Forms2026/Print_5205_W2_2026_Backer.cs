@@ -27,10 +27,10 @@ namespace FireFormPDF.Forms2026
         /// </summary>
         public List<IW_2> ExtractOperableItems(List<object> objects)
         {
-            var t = typeof(IW_2);
+            var formType = typeof(IW_2);
             var res = objects
-                .Where(q => t.IsAssignableFrom(q.GetType()))
-                .Select(q => ((IW_2)q))
+                .Where(q => formType.IsAssignableFrom(q.GetType()))
+                .Select(q => (IW_2)q)
                 .ToList();
             return res;
         }
@@ -47,23 +47,23 @@ namespace FireFormPDF.Forms2026
 
             foreach (var form in data)
             {
-                var t = (form as W_2);
-                var row = t.ToFieldData();
+                var w2 = form as W_2;
+                var row = w2.ToFieldData();
                 converted.Add(row);
             }
 
 
             // Same-recipient mode repeats each form across every slot of its own page; otherwise
             // forms are packed onto pages in sequence.
-            var template = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
+            var pages = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
             var assembly = System.Reflection.Assembly.GetExecutingAssembly();
             var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
             var docGen = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
            
-            foreach (var row in template)
+            foreach (var page in pages)
             {
-                docGen.ApplyDataToPage(row);
+                docGen.ApplyDataToPage(page);
             }
 
 
@@ -92,27 +92,27 @@ namespace FireFormPDF.Forms2026
 
             foreach (var form in data)
             {
-                var t = (form as W_2);
-                var row = t.ToFieldData();
+                var w2 = form as W_2;
+                var row = w2.ToFieldData();
                 converted.Add(row);
             }
 
 
-            var template = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
+            var pages = FillFormsData(converted, FORMS_PER_PAGE, parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage,
                 parameters.DefaultData);
             var assembly = System.Reflection.Assembly.GetExecutingAssembly();
             var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
             var docGen = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
-            foreach (var row in template)
+            foreach (var page in pages)
             {
-                docGen.ApplyDataToPage(row);
+                docGen.ApplyDataToPage(page);
             }
             
 
             // Print writes files and hands them to Render, which applies the pre-printed stock
             // offset and size offset.
-            var file = docGen.SaveToFiles();
-            var printGen = new Render(file, parameters.PrePrintedOffset, parameters.PrePrintedSizeOffset);
+            var files = docGen.SaveToFiles();
+            var printGen = new Render(files, parameters.PrePrintedOffset, parameters.PrePrintedSizeOffset);
             printGen.PrintPdf();
 
 
@@ -177,8 +177,8 @@ namespace FireFormPDF.Forms2026
                     {
                         // Only defaults whose name ends in the current slot number are added, so
                         // each default goes to its own slot.
-                        var ds = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
-                        pagingList.AddRange(ds);
+                        var slotDefaultData = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
+                        pagingList.AddRange(slotDefaultData);
                     }
 
                     if (formNo >= numberOfFormsPerPage)
