@@ -40,49 +40,49 @@ public class Print_5201_W2A_2026_Output : IPrint, IPhysicalPrint
 
         // Keeps only items whose runtime type implements IW_2 and drops everything else, so mixed
         // form lists can be passed in.
-        var myList = objects.Where(q => type.IsAssignableFrom(q.GetType()))
+        var operableItems = objects.Where(q => type.IsAssignableFrom(q.GetType()))
             .Select(q => (IW_2)q).ToList();
 
 
-        return myList;
+        return operableItems;
     }
 
     public Stream PrintToPDF(List<object> forms, PrintParameters parameters)
     {
-        var myList = ExtractOperableItems(forms);
+        var operableItems = ExtractOperableItems(forms);
         // Thrown when no item implements IW_2, so no empty document is ever produced.
-        if(myList.Count == 0)
+        if(operableItems.Count == 0)
         {
             throw new Exception("No printable forms found");
         }
 
-        var d = new List<List<FieldData>>();
-        foreach (var form in myList)
+        var formFields = new List<List<FieldData>>();
+        foreach (var form in operableItems)
         {
-            var formToPrint = form as FireFormData.Forms2026.W_2;
+            var formToPrint = form as W_2;
             var fields = formToPrint.ToFieldData();
-            d.Add(fields);
+            formFields.Add(fields);
         }
 
         // Groups the field lists into pages before the template is opened, so each page's fields
         // are applied in a single call.
-        var formdata = FillFormsData(d, FORMS_PER_PAGE,
+        var formdata = FillFormsData(formFields, FORMS_PER_PAGE,
             parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage, parameters.DefaultData);
 
-        var res = Assembly.GetExecutingAssembly();
-        var stream = res.GetManifestResourceStream(RESOURCE_NAME);
+        var assembly = Assembly.GetExecutingAssembly();
+        var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
 
-        var instance = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
+        var generate = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
         foreach (var page in formdata)
         {
-            instance.ApplyDataToPage(page);
+            generate.ApplyDataToPage(page);
         }
 
         // The generator saves to a path. The bytes are copied into memory so the temp file can be
         // deleted before the stream is returned.
         var tempPath = Path.GetTempFileName();
-        instance.Save(tempPath);
+        generate.Save(tempPath);
 
         var ms = new MemoryStream(File.ReadAllBytes(tempPath));
         ms.Position = 0;
@@ -92,37 +92,37 @@ public class Print_5201_W2A_2026_Output : IPrint, IPhysicalPrint
     }
     public void Print(List<object> forms, PrintParameters parameters)
     {
-        var myList = ExtractOperableItems(forms);
-        if (myList.Count == 0)
+        var operableItems = ExtractOperableItems(forms);
+        if (operableItems.Count == 0)
         {
             throw new Exception("No printable forms found");
         }
 
-        var d = new List<List<FieldData>>();
-        foreach (var form in myList)
+        var formFields = new List<List<FieldData>>();
+        foreach (var form in operableItems)
         {
-            var formToPrint = form as FireFormData.Forms2026.W_2;
+            var formToPrint = form as W_2;
             var fields = formToPrint.ToFieldData();
-            d.Add(fields);
+            formFields.Add(fields);
         }
 
-        var formdata = FillFormsData(d, FORMS_PER_PAGE, 
+        var formdata = FillFormsData(formFields, FORMS_PER_PAGE, 
             parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage, parameters.DefaultData);
 
-        var res = Assembly.GetExecutingAssembly();
-        var stream = res.GetManifestResourceStream(RESOURCE_NAME);
+        var assembly = Assembly.GetExecutingAssembly();
+        var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
 
-        var instance = new Generate(stream, parameters.IsDraft , parameters.PrintType == PrintParameters.PrintTypeEnum.White);
+        var generate = new Generate(stream, parameters.IsDraft , parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
         foreach(var page in formdata)
         {
-            instance.ApplyDataToPage(page);
+            generate.ApplyDataToPage(page);
 
         }
 
         // Physical printing works from the saved page files rather than a stream. The offsets move
         // the output to fit preprinted paper.
-        var pdfTempFiles = instance.SaveToFiles();
+        var pdfTempFiles = generate.SaveToFiles();
 
         var renderer = new Render(pdfTempFiles, parameters.PrePrintedOffset, parameters.PrePrintedSizeOffset);
         renderer.PrintPdf();
@@ -185,8 +185,8 @@ public class Print_5201_W2A_2026_Output : IPrint, IPhysicalPrint
                 {
                     // In sequential mode only the defaults whose name ends in the current slot
                     // number are added.
-                    var ddlist = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
-                    currentPage.AddRange(ddlist);
+                    var slotDefaultData = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
+                    currentPage.AddRange(slotDefaultData);
                 }
 
                 // A full page is flushed and the slot resets to 1 after the increment below. Three

@@ -42,47 +42,47 @@ public class Print_5210_W2_2026_Backer : IPrint, IPhysicalPrint
         var type = typeof(IW_2);
 
         // Keeps only items whose runtime type implements IW_2. Any other objects are ignored.
-        var myList = objects.Where(q => type.IsAssignableFrom(q.GetType()))
+        var operableItems = objects.Where(q => type.IsAssignableFrom(q.GetType()))
             .Select(q => (IW_2)q).ToList();
 
 
-        return myList;
+        return operableItems;
     }
 
     public Stream PrintToPDF(List<object> forms, PrintParameters parameters)
     {
-        var myList = ExtractOperableItems(forms);
+        var operableItems = ExtractOperableItems(forms);
         // Thrown when nothing printable remains after filtering.
-        if(myList.Count == 0)
+        if(operableItems.Count == 0)
         {
             throw new Exception("No printable forms found");
         }
 
-        var d = new List<List<FieldData>>();
-        foreach (var form in myList)
+        var formFields = new List<List<FieldData>>();
+        foreach (var form in operableItems)
         {
-            var formToPrint = form as FireFormData.Forms2026.W_2;
+            var formToPrint = form as W_2;
             var fields = formToPrint.ToFieldData();
-            d.Add(fields);
+            formFields.Add(fields);
         }
 
-        var formdata = FillFormsData(d, FORMS_PER_PAGE,
+        var formdata = FillFormsData(formFields, FORMS_PER_PAGE,
             parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage, parameters.DefaultData);
 
-        var res = Assembly.GetExecutingAssembly();
-        var stream = res.GetManifestResourceStream(RESOURCE_NAME);
+        var assembly = Assembly.GetExecutingAssembly();
+        var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
 
-        var instance = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
+        var generate = new Generate(stream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
         foreach (var page in formdata)
         {
-            instance.ApplyDataToPage(page);
+            generate.ApplyDataToPage(page);
         }
 
         // The generator writes to a file path. Reading it back into memory lets the temp file be
         // removed at once.
         var tempPath = Path.GetTempFileName();
-        instance.Save(tempPath);
+        generate.Save(tempPath);
 
         var ms = new MemoryStream(File.ReadAllBytes(tempPath));
         ms.Position = 0;
@@ -92,39 +92,39 @@ public class Print_5210_W2_2026_Backer : IPrint, IPhysicalPrint
     }
     public void Print(List<object> forms, PrintParameters parameters)
     {
-        var myList = ExtractOperableItems(forms);
-        if (myList.Count == 0)
+        var operableItems = ExtractOperableItems(forms);
+        if (operableItems.Count == 0)
         {
             throw new Exception("No printable forms found");
         }
 
-        var d = new List<List<FieldData>>();
-        foreach (var form in myList)
+        var formFields = new List<List<FieldData>>();
+        foreach (var form in operableItems)
         {
-            var formToPrint = form as FireFormData.Forms2026.W_2;
+            var formToPrint = form as W_2;
             var fields = formToPrint.ToFieldData();
-            d.Add(fields);
+            formFields.Add(fields);
         }
 
         // The same page grouping is used as in PrintToPDF, so printed output matches the PDF page
         // for page.
-        var formdata = FillFormsData(d, FORMS_PER_PAGE, 
+        var formdata = FillFormsData(formFields, FORMS_PER_PAGE, 
             parameters.FormKind == PrintParameters.FormKindEnum.SameRecipientPerPage, parameters.DefaultData);
 
-        var res = Assembly.GetExecutingAssembly();
-        var stream = res.GetManifestResourceStream(RESOURCE_NAME);
+        var assembly = Assembly.GetExecutingAssembly();
+        var stream = assembly.GetManifestResourceStream(RESOURCE_NAME);
 
-        var instance = new Generate(stream, parameters.IsDraft , parameters.PrintType == PrintParameters.PrintTypeEnum.White);
+        var generate = new Generate(stream, parameters.IsDraft , parameters.PrintType == PrintParameters.PrintTypeEnum.White);
 
         foreach(var page in formdata)
         {
-            instance.ApplyDataToPage(page);
+            generate.ApplyDataToPage(page);
 
         }
 
         // The renderer takes the saved page files and applies the preprinted position and size
         // offsets.
-        var pdfTempFiles = instance.SaveToFiles();
+        var pdfTempFiles = generate.SaveToFiles();
 
         var renderer = new Render(pdfTempFiles, parameters.PrePrintedOffset, parameters.PrePrintedSizeOffset);
         renderer.PrintPdf();
@@ -186,8 +186,8 @@ public class Print_5210_W2_2026_Backer : IPrint, IPhysicalPrint
                 if (defaultData.Count > 0)
                 {
                     // Adds only the defaults whose name ends in the current slot number.
-                    var ddlist = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
-                    currentPage.AddRange(ddlist);
+                    var slotDefaultData = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
+                    currentPage.AddRange(slotDefaultData);
                 }
 
                 // With 0 slots this triggers for every form: the page is flushed, then the slot is
