@@ -156,10 +156,10 @@ namespace FireFormPDF.Forms2026 {
                     // with. With 0 per page this loop never runs, so each employee still gets a
                     // page, but an empty one.
                     for (int formNo = 1; formNo <= numberOfFormsPerPage; formNo++) {
-                        foreach (var group in recipient) {
+                        foreach (var field in recipient) {
                             // Works on a clone so the suffix is never appended to the employee's
                             // own field list, which is reused for every slot.
-                            var clone = group.Clone();
+                            var clone = field.Clone();
                             // Names without "#" are copied unchanged into every slot, so all
                             // copies on the page share those fields.
                             if (clone.Name.Contains("#"))
@@ -178,8 +178,8 @@ namespace FireFormPDF.Forms2026 {
                 int formNo = 1;
                 var dataPerPage = new List<FieldData>();
                 foreach (var recipient in data) {
-                    foreach (var group in recipient) {
-                        var clone = group.Clone();
+                    foreach (var field in recipient) {
+                        var clone = field.Clone();
                         if (clone.Name.Contains("#"))
                             clone.Name = clone.Name + formNo.ToString();
                         dataPerPage.Add(clone);
@@ -188,8 +188,8 @@ namespace FireFormPDF.Forms2026 {
                         // Only defaults whose name ends with the current slot number go with this
                         // employee. With 2 per page, slot 1 takes names ending in "1" and slot 2
                         // takes names ending in "2".
-                        var defaultTemp = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
-                        dataPerPage.AddRange(defaultTemp);
+                        var slotDefaultData = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
+                        dataPerPage.AddRange(slotDefaultData);
                     }
                     // Closes the page once the last slot is used. With 2 per page and employees A,
                     // B, C, the pages are [A in slot 1, B in slot 2] and [C in slot 1].
@@ -311,8 +311,8 @@ namespace FireFormPDF.Forms2026 {
                 foreach (var recipient in data) {
                     List<FieldData> dataPerPage = new();
                     for (int formNo = 1; formNo <= numberOfFormsPerPage; formNo++) {
-                        foreach (var group in recipient) {
-                            var clone = group.Clone();
+                        foreach (var field in recipient) {
+                            var clone = field.Clone();
                             if (clone.Name.Contains("#"))
                                 clone.Name = clone.Name + formNo.ToString();
                             dataPerPage.Add(clone);
@@ -327,15 +327,15 @@ namespace FireFormPDF.Forms2026 {
                 int formNo = 1;
                 var dataPerPage = new List<FieldData>();
                 foreach (var recipient in data) {
-                    foreach (var group in recipient) {
-                        var clone = group.Clone();
+                    foreach (var field in recipient) {
+                        var clone = field.Clone();
                         if (clone.Name.Contains("#"))
                             clone.Name = clone.Name + formNo.ToString();
                         dataPerPage.Add(clone);
                     }
                     if (defaultData.Count > 0) {
-                        var defaultTemp = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
-                        dataPerPage.AddRange(defaultTemp);
+                        var slotDefaultData = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
+                        dataPerPage.AddRange(slotDefaultData);
                     }
                     // With 2 per page, the third employee starts a new page back in slot 1.
                     if (formNo >= numberOfFormsPerPage) {
@@ -454,8 +454,8 @@ namespace FireFormPDF.Forms2026 {
                 foreach (var recipient in data) {
                     List<FieldData> dataPerPage = new();
                     for (int formNo = 1; formNo <= numberOfFormsPerPage; formNo++) {
-                        foreach (var group in recipient) {
-                            var clone = group.Clone();
+                        foreach (var field in recipient) {
+                            var clone = field.Clone();
                             if (clone.Name.Contains("#"))
                                 clone.Name = clone.Name + formNo.ToString();
                             dataPerPage.Add(clone);
@@ -470,15 +470,15 @@ namespace FireFormPDF.Forms2026 {
                 int formNo = 1;
                 var dataPerPage = new List<FieldData>();
                 foreach (var recipient in data) {
-                    foreach (var group in recipient) {
-                        var clone = group.Clone();
+                    foreach (var field in recipient) {
+                        var clone = field.Clone();
                         if (clone.Name.Contains("#"))
                             clone.Name = clone.Name + formNo.ToString();
                         dataPerPage.Add(clone);
                     }
                     if (defaultData.Count > 0) {
-                        var defaultTemp = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
-                        dataPerPage.AddRange(defaultTemp);
+                        var slotDefaultData = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
+                        dataPerPage.AddRange(slotDefaultData);
                     }
                     // With FORMS_PER_PAGE of 0 this is true on every pass, so each employee closes
                     // their own page.
@@ -598,8 +598,8 @@ namespace FireFormPDF.Forms2026 {
                 foreach (var recipient in data) {
                     List<FieldData> dataPerPage = new();
                     for (int formNo = 1; formNo <= numberOfFormsPerPage; formNo++) {
-                        foreach (var group in recipient) {
-                            var clone = group.Clone();
+                        foreach (var field in recipient) {
+                            var clone = field.Clone();
                             if (clone.Name.Contains("#"))
                                 clone.Name = clone.Name + formNo.ToString();
                             dataPerPage.Add(clone);
@@ -614,15 +614,15 @@ namespace FireFormPDF.Forms2026 {
                 int formNo = 1;
                 var dataPerPage = new List<FieldData>();
                 foreach (var recipient in data) {
-                    foreach (var group in recipient) {
-                        var clone = group.Clone();
+                    foreach (var field in recipient) {
+                        var clone = field.Clone();
                         if (clone.Name.Contains("#"))
                             clone.Name = clone.Name + formNo.ToString();
                         dataPerPage.Add(clone);
                     }
                     if (defaultData.Count > 0) {
-                        var defaultTemp = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
-                        dataPerPage.AddRange(defaultTemp);
+                        var slotDefaultData = defaultData.Where(q => q.Name.EndsWith(formNo.ToString())).ToList();
+                        dataPerPage.AddRange(slotDefaultData);
                     }
                     if (formNo >= numberOfFormsPerPage) {
                         filledForms.Add(dataPerPage);
