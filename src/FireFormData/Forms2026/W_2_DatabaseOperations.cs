@@ -45,8 +45,7 @@ namespace FireFormData.Forms2026
             // The dictionary must be filled before execution, because ExecuteData maps each
             // returned row to a requested object by Id.
             FillDictionary(ChangeListType(dataItems));
-            var result = ExecuteData(ChangeListType(dataItems), sql);
-            return result;
+            return ExecuteData(ChangeListType(dataItems), sql);
         }
 
         public DatabaseOperationResult Insert(List<Object> dataItems)
@@ -98,8 +97,7 @@ namespace FireFormData.Forms2026
             CheckConnection();
             var sql = GetUpdateSql();
             FillDictionary(ChangeListType(dataItems));
-            var result = ExecuteSql(ChangeListType(dataItems), sql, _connection, _transaction);
-            return result;
+            return ExecuteSql(ChangeListType(dataItems), sql, _connection, _transaction);
         }
 
         public DatabaseOperationResult Delete(List<Object> dataItems)
@@ -107,8 +105,7 @@ namespace FireFormData.Forms2026
             CheckConnection();
             var sql = GetDeleteSql();
             FillDictionary(ChangeListType(dataItems));
-            var result = ExecuteSql(ChangeListType(dataItems), sql, _connection, _transaction);
-            return result;
+            return ExecuteSql(ChangeListType(dataItems), sql, _connection, _transaction);
         }
 
         private Dictionary<Int64, IW_2> _IdDataObjectDict = new Dictionary<Int64, IW_2>();
@@ -121,8 +118,7 @@ namespace FireFormData.Forms2026
         private List<IW_2> ChangeListType(List<Object> objects)
         {
             var formType = typeof(IW_2);
-            var convertedObjects = objects.Where(q => formType.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
-            return convertedObjects;
+            return objects.Where(q => formType.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
         }
 
         /// <summary>
@@ -132,8 +128,7 @@ namespace FireFormData.Forms2026
         public List<Object> ExtractOperableItems(List<Object> objects)
         {
             var formType = typeof(IW_2);
-            var convertedObjects = objects.Where(q => formType.IsAssignableFrom(q.GetType())).ToList();
-            return convertedObjects;
+            return objects.Where(q => formType.IsAssignableFrom(q.GetType())).ToList();
         }
 
         /// <summary>

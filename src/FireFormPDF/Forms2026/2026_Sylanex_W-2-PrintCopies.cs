@@ -38,8 +38,7 @@ namespace FireFormPDF.Forms2026 {
             Type type = typeof(IW_2);
             // Keeps only items that implement IW_2 and drops the rest without notice. Every
             // element must be non-null, because GetType is called on each one.
-            var filteredObjects = objects.Where(q => type.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
-            return filteredObjects;
+            return objects.Where(q => type.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
         }
 
         /// <summary>
@@ -225,8 +224,7 @@ namespace FireFormPDF.Forms2026 {
 
         public List<IW_2> ExtractOperableItems(List<object> objects) {
             Type type = typeof(IW_2);
-            var filteredObjects = objects.Where(q => type.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
-            return filteredObjects;
+            return objects.Where(q => type.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
         }
 
         public Stream PrintToPDF(List<object> forms, PrintParameters parameters) {
@@ -368,8 +366,7 @@ namespace FireFormPDF.Forms2026 {
 
         public List<IW_2> ExtractOperableItems(List<object> objects) {
             Type type = typeof(IW_2);
-            var filteredObjects = objects.Where(q => type.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
-            return filteredObjects;
+            return objects.Where(q => type.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
         }
 
         public Stream PrintToPDF(List<object> forms, PrintParameters parameters) {
@@ -512,8 +509,7 @@ namespace FireFormPDF.Forms2026 {
 
         public List<IW_2> ExtractOperableItems(List<object> objects) {
             Type type = typeof(IW_2);
-            var filteredObjects = objects.Where(q => type.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
-            return filteredObjects;
+            return objects.Where(q => type.IsAssignableFrom(q.GetType())).Select(q => (IW_2)q).ToList();
         }
 
         public Stream PrintToPDF(List<object> forms, PrintParameters parameters) {

@@ -42,10 +42,8 @@ namespace FireFormPDF.Forms2026
         public List<IW_2> ExtractOperableItems(List<object> objects)
         {
             Type formType = typeof(IW_2);
-            var forms = objects.Where(q => formType.IsAssignableFrom(q.GetType()))
+            return objects.Where(q => formType.IsAssignableFrom(q.GetType()))
                 .Select(q => (IW_2)q).ToList();
-
-            return forms;
         }
 
         public System.IO.Stream PrintToPDF(List<object> forms, PrintParameters parameters)

@@ -40,11 +40,8 @@ public class Print_5201_W2A_2026_Output : IPrint, IPhysicalPrint
 
         // Keeps only items whose runtime type implements IW_2 and drops everything else, so mixed
         // form lists can be passed in.
-        var operableItems = objects.Where(q => type.IsAssignableFrom(q.GetType()))
+        return objects.Where(q => type.IsAssignableFrom(q.GetType()))
             .Select(q => (IW_2)q).ToList();
-
-
-        return operableItems;
     }
 
     public Stream PrintToPDF(List<object> forms, PrintParameters parameters)

@@ -28,11 +28,10 @@ namespace FireFormPDF.Forms2026
         public List<IW_2> ExtractOperableItems(List<object> objects)
         {
             var formType = typeof(IW_2);
-            var res = objects
+            return objects
                 .Where(q => formType.IsAssignableFrom(q.GetType()))
                 .Select(q => (IW_2)q)
                 .ToList();
-            return res;
         }
 
         public Stream PrintToPDF(List<object> forms, PrintParameters parameters)

@@ -42,11 +42,8 @@ public class Print_5210_W2_2026_Backer : IPrint, IPhysicalPrint
         var type = typeof(IW_2);
 
         // Keeps only items whose runtime type implements IW_2. Any other objects are ignored.
-        var operableItems = objects.Where(q => type.IsAssignableFrom(q.GetType()))
+        return objects.Where(q => type.IsAssignableFrom(q.GetType()))
             .Select(q => (IW_2)q).ToList();
-
-
-        return operableItems;
     }
 
     public Stream PrintToPDF(List<object> forms, PrintParameters parameters)

@@ -42,11 +42,8 @@ public class Print_5218_W2_2026_Backer : IPrint, IPhysicalPrint
 
         // Only items whose runtime type implements IW_2 are kept. Everything else passed in is
         // skipped.
-        var operableItems = objects.Where(q => type.IsAssignableFrom(q.GetType()))
+        return objects.Where(q => type.IsAssignableFrom(q.GetType()))
             .Select(q => (IW_2)q).ToList();
-
-
-        return operableItems;
     }
 
     public Stream PrintToPDF(List<object> forms, PrintParameters parameters)
